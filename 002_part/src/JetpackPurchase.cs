@@ -71,9 +71,7 @@ public class JetpackPurchase : MonoBehaviour
 		// consumption shows a fuller bar.
 		HandlingFill.fillAmount = (Jetpacks[i].EnergyConsumption -1.5f) / -0.7f;
 		BoostSpeedFill.fillAmount = (Jetpacks[i].BoostSpeed -1.5f) / 1;
-		// Integer division when TankSize is an int: 100 gives 75/225 = 0, and only 250 fills the
-		// bar.
-		TankSizeFill.fillAmount = (Jetpacks[i].TankSize -25) / 225;
+		TankSizeFill.fillAmount = (Jetpacks[i].TankSize -25) / 225f;
 		SetJetpackSetting();
 	}
 
@@ -98,7 +96,7 @@ public class JetpackPurchase : MonoBehaviour
 		i = p;
 		HandlingFill.fillAmount = (Jetpacks[i].EnergyConsumption - 1.5f) / -0.7f;
 		BoostSpeedFill.fillAmount = (Jetpacks[i].BoostSpeed - 1.5f) / 1;
-		TankSizeFill.fillAmount = (Jetpacks[i].TankSize - 25) / 225;
+		TankSizeFill.fillAmount = (Jetpacks[i].TankSize - 25) / 225f;
 		if (Jetpacks[i].ConfirmText.gameObject.activeSelf)
 			Check();
 		else
