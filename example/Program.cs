@@ -114,7 +114,9 @@ public static class Game
         if (o.GetComponent<Toggle>() is Toggle toggle) parts.Add("isOn " + toggle.isOn);
         if (o.transform.localEulerAngles.z % 360 != 0) parts.Add("angle " + (o.transform.localEulerAngles.z % 360).ToString("0", CultureInfo.InvariantCulture));
         if (o.GetComponent<ParticleSystem>() is ParticleSystem particles) parts.Add(particles.isPlaying ? "playing" : "stopped");
-        if (o.GetComponent<Rigidbody2D>() is Rigidbody2D body) parts.Add("y " + o.transform.position.y.ToString("0") + ", speed " + body.velocity.y + (body.isKinematic ? ", kinematic" : ""));
+        if (o.tag != "Untagged") parts.Add("tag " + o.tag);
+        if (o.GetComponent<Collider2D>() != null) parts.Add(string.Format(CultureInfo.InvariantCulture, "at ({0:0}, {1:0})", Math.Round(o.transform.position.x) + 0.0, Math.Round(o.transform.position.y) + 0.0));
+        if (o.GetComponent<Rigidbody2D>() is Rigidbody2D body) parts.Add("speed " + body.velocity.y + (body.isKinematic ? ", kinematic" : ""));
         if (o.GetComponent<SoundManager>() is SoundManager sound) parts.Add("mix " + sound.UiShot.audioMixer.snapshot?.name + ", music " + sound.MusicOn.audioMixer.snapshot?.name);
         if (o.GetComponent<Static>() is Static clock) parts.Add("play time " + (int)clock.PlayTime);
         if (o.GetComponent<JetpackXmlManager>() is JetpackXmlManager save && save.JetpackDB != null) parts.Add(Describe(save.JetpackDB));

@@ -128,7 +128,7 @@ public class JobTests : Play
         Assert.Equal("00:00:19", Text("RemainingTime"));
         Assert.InRange(Get<Image>("TimerFill").fillAmount, 0.34f, 0.36f);
         Db.Dates.SpinsInitialeTime = DateTime.Now.AddSeconds(-30);
-        Do("wait 1");
+        Do("wait 1.1");
         Start();
         Assert.Equal((2, 5), (Db.Spins, Db.Settings.SpinVideoAdsLeft));
         Assert.True((DateTime.Now - Db.Dates.SpinsInitialeTime).TotalSeconds < 5);
@@ -142,12 +142,7 @@ public class JobTests : Play
         Assert.Equal(2, Db.Spins);
         Do("wait 8");
         var paid = (Db.Energy.Plotonium, Db.Lives.NumberOfLives, Db.Spins);
-        var prizes = new System.Collections.Generic.Dictionary<string, (int, int, int)>
-        {
-            ["SpinPU7"] = (7, 1, 2), ["SpinPU10"] = (10, 1, 2), ["SpinPU15"] = (15, 1, 2), ["SpinPU20"] = (20, 1, 2), ["SpinPU50"] = (50, 1, 2),
-            ["SpinLife+1"] = (0, 2, 2), ["SpinLife+2"] = (0, 3, 2), ["SpinLife+3"] = (0, 4, 2), ["SpinLife+5"] = (0, 5, 2), ["Spin+2"] = (0, 1, 3),
-        };
-        Assert.Equal(prizes[Prize], paid);
+        Assert.Equal(Prizes[Prize], paid);
         Start();
         Assert.Equal(paid, (Db.Energy.Plotonium, Db.Lives.NumberOfLives, Db.Spins));
     }

@@ -137,17 +137,25 @@ public class RuleTests : Play
     }
 
     [Fact]
-    public void LivesAndSpinsPrizesStopAtTheirCaps()
+    public void EachSlotPaysItsPrizeAndLivesAndSpinsStopAtTheirCaps()
     {
-        Db.Lives.NumberOfLives = 4;
         Do("enable Spin");
         var spin = Get<SpinSystem>("Spin");
-        foreach (string slot in new[] { "Slot7", "Slot9" })
+        void Land(Transform slot)
         {
             spin.Spining = true;
-            Game.Find("Spin").SendMessage("OnTriggerEnter2D", Get<Collider2D>(slot));
+            Game.Find("Spin").SendMessage("OnTriggerEnter2D", slot.GetComponent<Collider2D>());
             spin.CheckResult();
         }
+        foreach (Transform slot in Game.Find("Wheel").transform)
+        {
+            (Db.Energy.Plotonium, Db.Lives.NumberOfLives, Db.Spins) = (0, 1, 2);
+            Land(slot);
+            Assert.Equal(Prizes[slot.gameObject.tag], (Db.Energy.Plotonium, Db.Lives.NumberOfLives, Db.Spins));
+        }
+        (Db.Lives.NumberOfLives, Db.Spins) = (4, 3);
+        Land(Game.Find("Slot7").transform);
+        Land(Game.Find("Slot9").transform);
         Assert.Equal((5, 3), (Db.Lives.NumberOfLives, Db.Spins));
     }
 
