@@ -47,12 +47,12 @@ public static class Game
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0) return new List<string>();
+        GameObject target = w.Length > 1 ? Find(w[1]) : null;
+        if (w[0] == "show") return w.Length > 1 && target == null ? new List<string> { "no object " + w[1] } : State(target);
         string scene = SceneManager.GetActiveScene().name;
         List<string> before = State();
-        GameObject target = w.Length > 1 ? Find(w[1]) : null;
         try
         {
-            if (w[0] == "show") return w.Length > 1 && target == null ? new List<string> { "no object " + w[1] } : State(target);
             if (w[0] == "wait" && w.Length > 1) Wait(float.Parse(w[1], CultureInfo.InvariantCulture));
             else if (w[0] == "load" && w.Length > 1) SceneManager.LoadScene(w[1]);
             else if (!new[] { "click", "enable", "disable", "set", "push" }.Contains(w[0]) || w.Length < 2) return new List<string> { "unknown command: " + line };

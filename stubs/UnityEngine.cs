@@ -47,8 +47,6 @@ namespace UnityEngine
         {
             this.name = name;
             transform = (Transform)Attach(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
-            foreach (Type type in components.Where(type => !typeof(Transform).IsAssignableFrom(type)))
-                Attach((Component)Activator.CreateInstance(type));
             Engine.objects.Add(this);
         }
 
