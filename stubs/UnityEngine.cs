@@ -287,12 +287,29 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 
-    /// <summary>Reads a file:// address at once.</summary>
+    /// <summary>
+    /// A file:// request that, as on a device, is still loading at the first look at isDone and
+    /// done at the next; bytes stays empty until isDone has said so.
+    /// </summary>
     public class WWW
     {
-        public WWW(string url) { bytes = File.ReadAllBytes(url.Substring("file://".Length)); }
-        public bool isDone => true;
-        public byte[] bytes { get; }
+        readonly string path;
+        byte[] loaded;
+        public WWW(string url) { path = url.Substring("file://".Length); }
+        public bool isDone
+        {
+            get
+            {
+                if (loaded == null)
+                {
+                    loaded = File.ReadAllBytes(path);
+                    return false;
+                }
+                bytes = loaded;
+                return true;
+            }
+        }
+        public byte[] bytes { get; private set; } = new byte[0];
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -222,12 +222,10 @@ public class JetpackXmlManager : UnityEngine.MonoBehaviour
                             {
                                 mem = new System.IO.MemoryStream(www.bytes);
                             }
-                            // The loop body never runs if the request finishes immediately, so the
-                            // stream is built here instead.
-                            if(mem == null)
-                            {
-                                mem = new System.IO.MemoryStream(www.bytes);
-                            }
+                            // The loop's last pass may read the bytes before the request finishes, and
+                            // its body never runs if the request finishes at once, so the stream is
+                            // built here from the finished bytes.
+                            mem = new System.IO.MemoryStream(www.bytes);
                             // The "as" cast yields null if the root object is not SavedItems, and
                             // the following Check would then throw.
                             JetpackDB = Bf.Deserialize(mem) as SavedItems;
