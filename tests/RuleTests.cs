@@ -188,7 +188,9 @@ public class RuleTests : Play
         var sound = Get<SoundManager>("SoundManager");
         Assert.Equal(("Mute", "MusicOff"), (sound.UiShot.audioMixer.snapshot.name, sound.MusicOn.audioMixer.snapshot.name));
         Assert.Equal(new Color(0.5f, 0.5f, 0.5f), Get<TMPro.TMP_Text>("MusicText").color);
-        Do("load Level1");
+        Do("load Level1", "enable ScorePanel");
+        Assert.Equal("Mute", Get<SoundManager>("SoundManager").UiShot.audioMixer.snapshot.name);
+        Do("load MainMenu");
         Assert.Equal("Mute", Get<SoundManager>("SoundManager").UiShot.audioMixer.snapshot.name);
     }
 }

@@ -28,12 +28,13 @@ public class ScoreSettings : MonoBehaviour
     public Image StarFillAmount;
 
     /// <summary>
-    /// Runs each time the score panel is shown: switches to the UI mix, pauses via Static, passes
-    /// play time to the ads object, then grades the run.
+    /// Runs each time the score panel is shown: switches to the UI mix unless sound is muted,
+    /// pauses via Static, passes play time to the ads object, then grades the run.
     /// </summary>
     public virtual void OnEnable()
 	{   
-        SoundManager.Ui();
+        if(SoundManager.IsSound)
+            SoundManager.Ui();
         Static.TutoPause();
         UnityAds.SendMessage("Gifts",Static.PlayTime);
         UnityAds.SendMessage("CheckInterstitial");  

@@ -38,9 +38,10 @@ public class SoundManager : MonoBehaviour
             Mute();
         
      
+        // Mute has already switched music off; NoMusic would mark sound as on again.
         if(IsMusic)
             Music();
-        else
+        else if(IsSound)
             NoMusic();
 
 
