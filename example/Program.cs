@@ -113,6 +113,7 @@ public static class Game
         if (o.GetComponent<Slider>() is Slider slider) parts.Add("value " + slider.value);
         if (o.GetComponent<Toggle>() is Toggle toggle) parts.Add("isOn " + toggle.isOn);
         if (o.transform.localEulerAngles.z % 360 != 0) parts.Add("angle " + (o.transform.localEulerAngles.z % 360).ToString("0", CultureInfo.InvariantCulture));
+        if (o.GetComponent<SpriteRenderer>() is SpriteRenderer renderer && renderer.sprite != null) parts.Add("sprite " + renderer.sprite.name);
         if (o.GetComponent<ParticleSystem>() is ParticleSystem particles) parts.Add(particles.isPlaying ? "playing" : "stopped");
         if (o.tag != "Untagged") parts.Add("tag " + o.tag);
         if (o.GetComponent<Collider2D>() != null) parts.Add(string.Format(CultureInfo.InvariantCulture, "at ({0:0}, {1:0})", Math.Round(o.transform.position.x) + 0.0, Math.Round(o.transform.position.y) + 0.0));

@@ -154,6 +154,8 @@ public class JobTests : Play
         Assert.Equal("Frame2", Get<SpriteRenderer>("Sprite").sprite.name);
         Do("disable Sprite", "enable Sprite");
         Assert.Equal("Frame0", Get<SpriteRenderer>("Sprite").sprite.name);
+        Do("wait 0.25");
+        Assert.Equal("Frame2", Get<SpriteRenderer>("Sprite").sprite.name);
     }
 
     [Fact]

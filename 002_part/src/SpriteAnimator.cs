@@ -18,6 +18,11 @@ public class SpriteAnimator : MonoBehaviour
 		InvokeRepeating("Switch",Delay,SwitchTime);
 	}
 
+	public virtual void OnDisable()
+	{
+		CancelInvoke("Switch");
+	}
+
 	public virtual void Switch()
 	{	
 		// Wraps before indexing, so shrinking the array while it runs does not go out of range. An
