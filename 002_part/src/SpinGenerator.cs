@@ -42,6 +42,7 @@ public class SpinGenerator : MonoBehaviour
 	public virtual void OnDisable()
 	{
 		CancelInvoke("Check");
+		LeanTween.cancel(Container);
     }
     
     public virtual void UpdateSpinButColor(Color NewValue){
