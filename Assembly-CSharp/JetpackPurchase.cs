@@ -16,7 +16,7 @@ public class JetpackPurchase : MonoBehaviour
 	/// Index of the jetpack currently previewed or selected; shared by On, Purchase, Check and
 	/// CheckButtonsStat.
 	/// </summary>
-	private int i;
+	private int Selected;
 	public TransmetedInfo TransmetedInfo;
 	public GameObject JetpackHolder;
 	public TMP_Text ErrorPopupText;
@@ -66,12 +66,12 @@ public class JetpackPurchase : MonoBehaviour
 	/// </summary>
 	public void On()
 	{
-		i = JetpackXmlManager.JetpackDB.InUse;
+		Selected = JetpackXmlManager.JetpackDB.InUse;
 		// Maps EnergyConsumption onto 0..1 inverted: 1.5 gives 0 and 0.8 gives 1, so lower
 		// consumption shows a fuller bar.
-		HandlingFill.fillAmount = (Jetpacks[i].EnergyConsumption -1.5f) / -0.7f;
-		BoostSpeedFill.fillAmount = (Jetpacks[i].BoostSpeed -1.5f) / 1;
-		TankSizeFill.fillAmount = (Jetpacks[i].TankSize -25) / 225f;
+		HandlingFill.fillAmount = (Jetpacks[Selected].EnergyConsumption -1.5f) / -0.7f;
+		BoostSpeedFill.fillAmount = (Jetpacks[Selected].BoostSpeed -1.5f) / 1;
+		TankSizeFill.fillAmount = (Jetpacks[Selected].TankSize -25) / 225f;
 		SetJetpackSetting();
 	}
 
@@ -82,9 +82,9 @@ public class JetpackPurchase : MonoBehaviour
 	{
 		foreach (Transform child in JetpackHolder.transform)
 		{
-			global::UnityEngine.Object.Destroy(child.gameObject);
+			Destroy(child.gameObject);
 		}
-		GameObject Jetpack = global::UnityEngine.Object.Instantiate(Jetpacks[i].Mesh, JetpackHolder.transform.position, JetpackHolder.transform.rotation, JetpackHolder.transform);
+		GameObject Jetpack = Instantiate(Jetpacks[Selected].Mesh, JetpackHolder.transform.position, JetpackHolder.transform.rotation, JetpackHolder.transform);
 		Jetpack.transform.localScale = new Vector3(1, 1, 1);
 	}
 
@@ -93,27 +93,26 @@ public class JetpackPurchase : MonoBehaviour
 	/// </summary>
 	public void Purchase(int p)
 	{
-		i = p;
-		HandlingFill.fillAmount = (Jetpacks[i].EnergyConsumption - 1.5f) / -0.7f;
-		BoostSpeedFill.fillAmount = (Jetpacks[i].BoostSpeed - 1.5f) / 1;
-		TankSizeFill.fillAmount = (Jetpacks[i].TankSize - 25) / 225f;
-		if (Jetpacks[i].ConfirmText.gameObject.activeSelf)
+		Selected = p;
+		HandlingFill.fillAmount = (Jetpacks[Selected].EnergyConsumption - 1.5f) / -0.7f;
+		BoostSpeedFill.fillAmount = (Jetpacks[Selected].BoostSpeed - 1.5f) / 1;
+		TankSizeFill.fillAmount = (Jetpacks[Selected].TankSize - 25) / 225f;
+		if (Jetpacks[Selected].ConfirmText.gameObject.activeSelf)
 			Check();
 		else
 		{
 			// Resets every entry first so that only one entry shows "Confirm" at a time.
 			CheckButtonsStat();
-			Jetpacks[i].PriceText.gameObject.SetActive(false);
-			Jetpacks[i].ConfirmText.gameObject.SetActive(true);
-			Jetpacks[i].ConfirmText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Confirm");
-			Jetpacks[i].ConfirmText.gameObject.SendMessage("Initialise", Jetpacks[i].ConfirmText.text);
+			Jetpacks[Selected].PriceText.gameObject.SetActive(false);
+			Jetpacks[Selected].ConfirmText.gameObject.SetActive(true);
+			Jetpacks[Selected].ConfirmText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Confirm");
+			Jetpacks[Selected].ConfirmText.gameObject.SendMessage("Initialise", Jetpacks[Selected].ConfirmText.text);
 		}
 		AffectJetpack();
 	}
 	
 	/// <summary>
-	/// The local i is the loop index and this.i is the selected jetpack; the selected owned one
-	/// reads "Deployed" instead of "Use".
+	/// Every owned jetpack reads "Use", except the selected one, which reads "Deployed".
 	/// </summary>
 	public void CheckButtonsStat()
 	{
@@ -131,10 +130,10 @@ public class JetpackPurchase : MonoBehaviour
                 Jetpacks[i].PriceText.gameObject.SetActive(false);
 				Jetpacks[i].ConfirmText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Use");
 				Jetpacks[i].ConfirmText.gameObject.SendMessage("Initialise", Jetpacks[i].ConfirmText.text);
-				if (this.i == i)
+				if (Selected == i)
 				{
-					Jetpacks[this.i].ConfirmText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Deployed"); 
-					Jetpacks[this.i].ConfirmText.gameObject.SendMessage("Initialise", Jetpacks[this.i].ConfirmText.text);
+					Jetpacks[Selected].ConfirmText.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Deployed"); 
+					Jetpacks[Selected].ConfirmText.gameObject.SendMessage("Initialise", Jetpacks[Selected].ConfirmText.text);
 				}
 			}
 	    
@@ -144,10 +143,10 @@ public class JetpackPurchase : MonoBehaviour
 	public void SetJetpackSetting()
 	{
 		TransmetedInfo.GetInfo(
-			Jetpacks[i].Mesh ,
-			Jetpacks[i].EnergyConsumption,
-			Jetpacks[i].BoostSpeed,
-			Jetpacks[i].TankSize );
+			Jetpacks[Selected].Mesh ,
+			Jetpacks[Selected].EnergyConsumption,
+			Jetpacks[Selected].BoostSpeed,
+			Jetpacks[Selected].TankSize );
 		AffectJetpack();
 		CheckButtonsStat();
 	}
@@ -158,18 +157,18 @@ public class JetpackPurchase : MonoBehaviour
 	/// </summary>
 	public void Check()
 	{
-		if (JetpackXmlManager.JetpackDB.list[i].PurchaseStat)
+		if (JetpackXmlManager.JetpackDB.list[Selected].PurchaseStat)
 		{
-			JetpackXmlManager.JetpackDB.InUse = i;
+			JetpackXmlManager.JetpackDB.InUse = Selected;
 			JetpackXmlManager.Save();
 			MyAudioSource.clip = Use;
 			MyAudioSource.Play();
 		}
-		else if (JetpackXmlManager.JetpackDB.Energy.Plotonium >= Jetpacks[i].Price)
+		else if (JetpackXmlManager.JetpackDB.Energy.Plotonium >= Jetpacks[Selected].Price)
 		{
-			JetpackXmlManager.JetpackDB.list[i].PurchaseStat = true;
-			JetpackXmlManager.JetpackDB.Energy.Plotonium = JetpackXmlManager.JetpackDB.Energy.Plotonium - Jetpacks[i].Price;
-			JetpackXmlManager.JetpackDB.InUse = i;
+			JetpackXmlManager.JetpackDB.list[Selected].PurchaseStat = true;
+			JetpackXmlManager.JetpackDB.Energy.Plotonium = JetpackXmlManager.JetpackDB.Energy.Plotonium - Jetpacks[Selected].Price;
+			JetpackXmlManager.JetpackDB.InUse = Selected;
 			JetpackXmlManager.Save();
 			PlotoniumGlobalText.text = JetpackXmlManager.JetpackDB.Energy.Plotonium.ToString();
 			MyAudioSource.clip = Unlock;
