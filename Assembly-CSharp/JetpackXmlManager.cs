@@ -215,8 +215,7 @@ public class JetpackXmlManager : UnityEngine.MonoBehaviour
                 //For Android Builds
                 if(UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android)
                         {
-                            UnityEngine.WWW www = null;
-                            www = new UnityEngine.WWW("file://" + SaveDirectory + FileExt);
+                            UnityEngine.WWW www = new UnityEngine.WWW("file://" + SaveDirectory + FileExt);
                             System.IO.MemoryStream mem = default(System.IO.MemoryStream);
                             while(!www.isDone)
                             {
