@@ -52,14 +52,14 @@ public class SpinGenerator : MonoBehaviour
 	public virtual void Check()
 	{
 		// Seconds left in the current cycle; it turns negative once the cycle is overdue.
-		double Tshpassed = JetpackXmlManager.JetpackDB.Dates.SpinsInitialeTime.AddSeconds(OnCycleTime).Subtract(System.DateTime.Now).TotalSeconds;
-		System.TimeSpan t = System.TimeSpan.FromSeconds(Tshpassed);
+		double SecondsLeft = JetpackXmlManager.JetpackDB.Dates.SpinsInitialeTime.AddSeconds(OnCycleTime).Subtract(System.DateTime.Now).TotalSeconds;
+		System.TimeSpan t = System.TimeSpan.FromSeconds(SecondsLeft);
 		// Once the cycle ends, spins are granted and the clock restarts from now, so time spent
 		// past the deadline is not carried over.
-		if( Tshpassed <=0){
+		if( SecondsLeft <=0){
             RemainingTime = "00:00:00";
 			RemainingTimeText.text = RemainingTime;
-			FillAmount.fillAmount = (float)(1-(Tshpassed / OnCycleTime));
+			FillAmount.fillAmount = (float)(1-(SecondsLeft / OnCycleTime));
 			Collect();
 		}
         else
@@ -68,7 +68,7 @@ public class SpinGenerator : MonoBehaviour
             // Hours, minutes and seconds only, so a cycle longer than a day would hide the days.
             RemainingTime = string.Format("{0:D2}:{1:D2}:{2:D2}",t.Hours,t.Minutes,t.Seconds);
 			RemainingTimeText.text = RemainingTime;
-			FillAmount.fillAmount = (float)(1-(Tshpassed / OnCycleTime));
+			FillAmount.fillAmount = (float)(1-(SecondsLeft / OnCycleTime));
 		}
 	}
 
