@@ -216,15 +216,12 @@ public class JetpackXmlManager : UnityEngine.MonoBehaviour
                 if(UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android)
                         {
                             UnityEngine.WWW www = new UnityEngine.WWW("file://" + SaveDirectory + FileExt);
-                            System.IO.MemoryStream mem = default(System.IO.MemoryStream);
                             while(!www.isDone)
                             {
-                                mem = new System.IO.MemoryStream(www.bytes);
                             }
-                            // The loop's last pass may read the bytes before the request finishes, and
-                            // its body never runs if the request finishes at once, so the stream is
-                            // built here from the finished bytes.
-                            mem = new System.IO.MemoryStream(www.bytes);
+                            // The bytes are complete only once the request is done, so the stream is
+                            // built after the wait.
+                            System.IO.MemoryStream mem = new System.IO.MemoryStream(www.bytes);
                             // The "as" cast yields null if the root object is not SavedItems, and
                             // the following Check would then throw.
                             JetpackDB = Bf.Deserialize(mem) as SavedItems;
